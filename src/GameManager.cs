@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour
 
     private void PlayerController_PlayerDie(PlayerController.DeathType deathType)
     {
-        if (deathType == PlayerController.DeathType.FALL)
+        if (deathType == PlayerController.DeathType.Fall)
         {
             playerHasFallen = true;
         }
