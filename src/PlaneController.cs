@@ -49,14 +49,14 @@ public class PlaneController : MonoBehaviour
     }
 
     /// <summary>
-    /// Dips 0.2 down and back up within 0.2 s.
+    /// Dips 0.1 down and back up within 0.1 s.
     /// </summary>
     IEnumerator CRBounce()
     {
         Vector3 start = transform.position;
-        for (float t = 0f; t < 0.2f; t += Time.deltaTime)
+        for (float t = 0f; t < 0.1f; t += Time.deltaTime)
         {
-            float dip = 0.2f - System.Math.Abs(t - 0.1f) * 2f;
+            float dip = 0.1f - System.Math.Abs(t - 0.05f) * 2f;
             transform.position = new Vector3(transform.position.x, start.y - dip, transform.position.z);
             yield return null;
         }

@@ -122,6 +122,8 @@ public class PlayerController : MonoBehaviour
 
     public void OnAnimationEnd()
     {
+        // The jump is over: the next tap may jump, and GameManager may add a row for it.
+        isTouched = false;
         RaycastHit hit;
         // The ray starts 0.5 above the player and reaches 5 down, so a surface up to 4.5 below
         // counts.
