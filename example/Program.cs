@@ -11,12 +11,11 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    public const string SceneName = "Game";
     const float FrameTime = 1f / 60f;
 
     static readonly GameObject[] planePrefabs = { MakePlane(PlaneType.One), MakePlane(PlaneType.Two), MakePlane(PlaneType.Three) };
     static readonly GameObject[] characterPrefabs = { MakeCharacter("Character1"), MakeCharacter("Character2") };
-    static readonly GameObject spawnerPrefab = MakeSpawner();
+    static readonly GameObject spawnerPrefab = Engine.Prefab("Row").AddComponent<SpawnerController>().gameObject;
     static readonly AnimationClip jumpClip = new AnimationClip
     {
         name = "Jump",
@@ -52,8 +51,8 @@ public static class Program
     /// </summary>
     public static void Open()
     {
-        Engine.AddScene(SceneName, BuildScene);
-        Engine.Open(SceneName);
+        Engine.AddScene("Game", BuildScene);
+        Engine.Open("Game");
     }
 
     public static void Wait(float seconds)
@@ -176,12 +175,5 @@ public static class Program
         character.AddComponent<MeshFilter>().sharedMesh = new Mesh { name = name };
         character.AddComponent<MeshRenderer>().sharedMaterial = new Material { name = name };
         return character;
-    }
-
-    static GameObject MakeSpawner()
-    {
-        GameObject spawner = Engine.Prefab("Row");
-        spawner.AddComponent<SpawnerController>();
-        return spawner;
     }
 }
