@@ -36,6 +36,7 @@ public class GoogleAdMobManager : MonoSingleton<GoogleAdMobManager> {
         if (interstitial.IsLoaded())
         {
             interstitial.Show(); //전면 광고 보여주기
+            RequestInterstitial();
         }
     }
 

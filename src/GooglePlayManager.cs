@@ -9,7 +9,7 @@ public class GooglePlayManager : MonoSingleton<GooglePlayManager>
 
     void Start () 
 	{
-        debugText = GameObject.Find("MainCanvas/Text").GetComponent<Text>();
+        debugText = GameObject.Find("MainCanvas/Text")?.GetComponent<Text>();
         // Activate must run before Authenticate so the Social calls go to the Play Games platform.
         PlayGameActivate();
         GoogleLogIn(); 

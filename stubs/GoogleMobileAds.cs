@@ -1,5 +1,5 @@
-// Stand-in for the AdMob SDK (GoogleMobileAds.Api): an ad loads at once, and each ad logs what it
-// does instead of showing it.
+// Stand-in for the AdMob SDK (GoogleMobileAds.Api): an ad loads at once, an interstitial is spent
+// once shown, and each ad logs what it does instead of showing it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -39,7 +39,7 @@ namespace GoogleMobileAds.Api
     public abstract class Ad
     {
         readonly string description;
-        bool loaded;
+        protected bool loaded;
 
         protected Ad(string description)
         {
@@ -78,6 +78,12 @@ namespace GoogleMobileAds.Api
     {
         public InterstitialAd(string adUnitId) : base("Interstitial " + adUnitId)
         {
+        }
+
+        public new void Show()
+        {
+            base.Show();
+            loaded = false;
         }
     }
 }

@@ -53,9 +53,11 @@ public class ServiceTests
         GoogleAdMobManager ads = MonoSingleton<GoogleAdMobManager>.instance;
         StringWriter log = Log();
         ads.ShowInterstitial();
+        ads.ShowInterstitial();
         ads.AdsClear();
         ads.ShowInterstitial();
-        Assert.Equal($"{Interstitial}shown\n{Banner}destroyed\n{Interstitial}destroyed\n", log.ToString());
+        string shown = $"{Interstitial}shown\n{Interstitial}{TestDevices}";
+        Assert.Equal($"{shown}{shown}{Banner}destroyed\n{Interstitial}destroyed\n", log.ToString());
     }
 
     [Fact]
@@ -70,6 +72,12 @@ public class ServiceTests
     {
         Opened();
         Assert.EndsWith("PlayGameActivate\nGoogleLogIn = Start\nGoogleLogIn = Success", GameObject.Find("MainCanvas/Text").GetComponent<Text>().text);
+        Engine.AddScene("Empty", () => { });
+        Engine.Open("Empty");
+        Social.Active = null;
+        MonoSingleton<GooglePlayManager>.instance.CallTest();
+        Engine.Step(1 / 60f);
+        Assert.IsType<GooglePlayGames.PlayGamesPlatform>(Social.Active);
     }
 
     [Fact]
