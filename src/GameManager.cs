@@ -333,7 +333,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            spawner = Instantiate(spawnerPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            spawner = Instantiate(spawnerPrefab, Vector3.zero, Quaternion.identity);
         }
 
         SpawnerController spawnerController = spawner.GetComponent<SpawnerController>();

@@ -63,10 +63,8 @@ public class GoogleAdMobManager : MonoSingleton<GoogleAdMobManager> {
     /// </summary>
     void RequestBanner()
     {
-        string adUnitId = NinjaJumperAdsID;
-
         //(1) 배너 크기 및 위치 설정
-        bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Top);
+        bannerView = new BannerView(NinjaJumperAdsID, AdSize.Banner, AdPosition.Top);
 
         //(2) 광고 요청을 위한 초기화 진행
         request = new AdRequest.Builder().AddTestDevice(AdRequest.TestDeviceSimulator)
@@ -78,10 +76,8 @@ public class GoogleAdMobManager : MonoSingleton<GoogleAdMobManager> {
 
     void RequestInterstitial()
     {
-        string requestAdUnitVideo = this.requestInterstitialId;
-
         //(1) 전면 광고 초기화
-        interstitial = new InterstitialAd(requestAdUnitVideo);
+        interstitial = new InterstitialAd(requestInterstitialId);
 
         //(2) 전면 광고 요청 초기화
         AdRequest request = new AdRequest

@@ -34,7 +34,7 @@ public class SpawnerController : MonoBehaviour
         while (!stopRandom)
         {
             GameObject prefab = gameManager.planes[Random.Range(0, gameManager.planes.Length)];
-            GameObject plane = Instantiate(prefab, transform.position, Quaternion.identity) as GameObject;
+            GameObject plane = Instantiate(prefab, transform.position, Quaternion.identity);
             plane.transform.SetParent(transform);
             yield return new WaitForSeconds(Random.Range(gameManager.minPlaneSpawningInterval, gameManager.maxPlaneSpawningInterval));
         }

@@ -114,9 +114,9 @@ public class Object
     public static bool operator ==(Object a, Object b) => Dead(a) || Dead(b) ? Dead(a) && Dead(b) : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
 
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
-        GameObject copy = ((GameObject)original).Copy();
+        GameObject copy = (original as GameObject).Copy();
         copy.transform.position = position;
         List<GameObject> all = copy.transform.All().Select(t => t.gameObject).ToList();
         foreach (GameObject g in all)
@@ -126,7 +126,7 @@ public class Object
         }
         foreach (Component component in all.SelectMany(g => g.components).ToList())
             Engine.Wake(component);
-        return copy;
+        return copy as T;
     }
 
     public static void Destroy(Object obj) => (obj as GameObject)?.Remove();

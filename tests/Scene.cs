@@ -45,7 +45,7 @@ static class Scene
             Object.Destroy(other.gameObject);
         if (type == null)
             return null;
-        GameObject plane = (GameObject)Object.Instantiate(gameManager.planes[(int)type], new Vector3(player.x, 0, row.transform.position.z), Quaternion.identity);
+        GameObject plane = Object.Instantiate(gameManager.planes[(int)type], new Vector3(player.x, 0, row.transform.position.z), Quaternion.identity);
         plane.transform.SetParent(row.transform);
         plane.GetComponent<PlaneController>().stopMoving = true;
         return plane.GetComponent<PlaneController>();
