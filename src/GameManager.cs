@@ -99,8 +99,8 @@ public class GameManager : MonoBehaviour
     public float rightSpawnerX = -30f;
     public int disappearZ = -20;
 
-    private Vector3 randomLeftPosition;
-    private Vector3 randomRightPosition;
+    private Vector3 nextLeftPosition;
+    private Vector3 nextRightPosition;
 
     private Vector3 planePosition;
     private float planeSpeed;
@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Latch so one touch spawns exactly one row; it resets only after the touch is released.
     /// </summary>
-    private bool check = false;
+    private bool rowAddedForTouch = false;
 
     private void OnEnable()
     {
@@ -192,9 +192,9 @@ public class GameManager : MonoBehaviour
     {
         if (playerController != null && GameState != GameState.GameOver)
         {
-            if (playerController.isTouched && check == false)
+            if (playerController.isTouched && rowAddedForTouch == false)
             {
-                check = true;
+                rowAddedForTouch = true;
 
                 // Odd counts add a left-moving row, even counts a right-moving one.
                 if (playerController.count % 2 != 0)
@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
 
             if (playerController.isTouched == false)
             {
-                check = false;
+                rowAddedForTouch = false;
             }
         }
     }
@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour
         uiManager.ShowLoadingUI();
 
         //create initial spawners offset to number of initial rows
-        randomLeftPosition = new Vector3(leftSpawnerX, firstPlane.transform.position.y, jumpDistance);
+        nextLeftPosition = new Vector3(leftSpawnerX, firstPlane.transform.position.y, jumpDistance);
         for (int i = 0; i < initialSpawners; i++)
         {
             CreateSpawner(Vector3.left);
@@ -278,7 +278,7 @@ public class GameManager : MonoBehaviour
             yield return null;
         }
 
-        randomRightPosition = new Vector3(rightSpawnerX, firstPlane.transform.position.y, jumpDistance * 2);
+        nextRightPosition = new Vector3(rightSpawnerX, firstPlane.transform.position.y, jumpDistance * 2);
         for (int i = 0; i < initialSpawners; i++)
         {
             CreateSpawner(Vector3.right);
@@ -295,14 +295,14 @@ public class GameManager : MonoBehaviour
     /// </summary>
     IEnumerator CRGameOver()
     {
-        int temp = GameCount % interstialAdsCallCount;
-        if (temp == interstialAdsCallCount - 1)
+        int adCycleIndex = GameCount % interstialAdsCallCount;
+        if (adCycleIndex == interstialAdsCallCount - 1)
         {
             MonoSingleton<GoogleAdMobManager>.instance.ShowInterstitial();
         }
         else
         {
-            Debug.Log("ShowInterstitial.count=" + temp);
+            Debug.Log("ShowInterstitial.count=" + adCycleIndex);
         }
 
         SoundManager.Instance.PlaySound(SoundManager.Instance.gameOver, true, 1f);
@@ -318,7 +318,7 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    void CreateSpawner(Vector3 pos)
+    void CreateSpawner(Vector3 direction)
     {
         GameObject spawner;
         bool getStarted = false;
@@ -339,19 +339,19 @@ public class GameManager : MonoBehaviour
         SpawnerController spawnerController = spawner.GetComponent<SpawnerController>();
 
         // Only Vector3.left picks the left side; any other vector is treated as right.
-        if (pos == Vector3.left)
+        if (direction == Vector3.left)
         {
-            spawner.transform.position = randomLeftPosition;
+            spawner.transform.position = nextLeftPosition;
             leftSpawnerList.Add(spawner);
             spawnerController.planeMoveDirection = Vector3.left;
-            randomLeftPosition += new Vector3(0, 0, jumpDistance * 2);
+            nextLeftPosition += new Vector3(0, 0, jumpDistance * 2);
         }
         else
         {
-            spawner.transform.position = randomRightPosition;
+            spawner.transform.position = nextRightPosition;
             rightSpawnerList.Add(spawner);
             spawnerController.planeMoveDirection = Vector3.right;
-            randomRightPosition += new Vector3(0, 0, jumpDistance * 2);
+            nextRightPosition += new Vector3(0, 0, jumpDistance * 2);
         }
 
         // Only pooled spawners get GetStarted, and only after their position and direction are

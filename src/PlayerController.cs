@@ -106,7 +106,7 @@ public class PlayerController : MonoBehaviour
     IEnumerator MovePlayer()
     {
         Vector3 startPos = transform.position;
-        Vector3 endpos = transform.position + new Vector3(0, 0, gameManager.jumpDistance);
+        Vector3 endPos = transform.position + new Vector3(0, 0, gameManager.jumpDistance);
         float t = 0f;
 
         // t can overshoot the clip length, but Lerp clamps the fraction, so the hop ends exactly
@@ -115,7 +115,7 @@ public class PlayerController : MonoBehaviour
         {
             t += Time.deltaTime;
             float fraction = t / playerJump.length;
-            transform.position = Vector3.Lerp(startPos, endpos, fraction);
+            transform.position = Vector3.Lerp(startPos, endPos, fraction);
             yield return null;
         }
     }
